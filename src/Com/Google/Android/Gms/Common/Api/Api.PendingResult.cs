@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace Com.Google.Android.Gms.Common.Api
+{
+    /// <summary>
+    /// Result exposes its Status. ResultCallback only accepts result types that implement Result.
+    /// </summary>
+    public interface Result
+    {
+        Status getStatus();
+    }
+
+    public interface ResultCallback<R>
+        where R : Result
+    {
+        void onResult(R arg_Result_1);
+    }
+}
