@@ -61,6 +61,13 @@ public static class Scene0
         return Add<Text>(name, parent, active);
     }
 
+    static Image Pic(string name, Transform parent, bool active = true)
+    {
+        Image image = Add<Image>(name, parent, active);
+        image.sprite = Asset<Sprite>(name);
+        return image;
+    }
+
     static Slider Bar(string name, Transform parent, bool active = true)
     {
         Slider slider = Add<Slider>(name, parent, active);
@@ -173,18 +180,18 @@ public static class Scene0
         itemBlackList = Obj("itemBlackList", assets.transform, typeof(RectTransform));
         Label("nameBoss", itemBlackList.transform);
         Add<Animator>("animBoss", itemBlackList.transform);
-        Add<Image>("defeated", itemBlackList.transform, false);
+        Pic("defeated", itemBlackList.transform, false);
 
         itemWeapon = Obj("itemWeapon", assets.transform, typeof(RectTransform), typeof(Button), typeof(Image));
         Add<Image>("icon", itemWeapon.transform);
         Add<Image>("frame", itemWeapon.transform);
-        Add<Image>("lock", itemWeapon.transform, false);
+        Pic("lock", itemWeapon.transform, false);
 
         itemCharacter = Obj("itemCharacter", assets.transform, typeof(RectTransform), typeof(Button), typeof(Image));
         Label("nameCharacter", itemCharacter.transform);
         Add<Animator>("animCharacter", itemCharacter.transform);
         Label("valueMission", Bar("sliderMission", itemCharacter.transform, false).transform);
-        Add<Image>("new", itemCharacter.transform, false);
+        Pic("new", itemCharacter.transform, false);
 
         coinReward = Obj("coinReward", assets.transform, typeof(RectTransform), typeof(Animator));
         Add<Image>("coin", coinReward.transform);
@@ -404,7 +411,7 @@ public static class Scene0
         spin.content = Obj("content", spin.transform, typeof(RectTransform)).transform;
         spin.coinReward = coinReward;
         spin.itemReward = itemReward;
-        spin.choosePanel = Add<Image>("choosePanel", spin.transform, false).gameObject;
+        spin.choosePanel = Pic("choosePanel", spin.transform, false).gameObject;
         spin.runtimeAnimatorShuriken = shurikenController;
         spin.okBtn = Btn("okBtn", spin.transform, game, "ReLoadScene");
         spin.reSpinBtn = Btn("reSpinBtn", spin.transform, game, "RewardVideoAds", 2);
@@ -422,7 +429,8 @@ public static class Scene0
         snap.panPrefabs = pages;
         snap.scaleOffset = 1;
         snap.snapSpeed = 10;
-        marker = Add<Animator>(markerName, list.transform).gameObject;
+        marker = Pic(markerName, list.transform).gameObject;
+        marker.AddComponent<Animator>();
         Btn("ReturnMainMenu", list.transform, game, "ReturnMainMenu");
         list.SetActive(false);
         return list;

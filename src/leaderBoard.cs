@@ -32,9 +32,9 @@ public class LeaderBoard : MonoBehaviour
     {
         if (Social.localUser.authenticated)
         {
-            Social.ReportScore(GameManager.instance.GetBestScore(), "YOUR_LEADERBOARD_ID", (bool success) => {
+            Social.ReportScore(GameManager.instance.GetBestScore(), GPGSIds.leaderboard_ninja_throw_high_score, (bool success) => {
                 if (success)
-                    ((PlayGamesPlatform)Social.Active).ShowLeaderboardUI("YOUR_LEADERBOARD_ID");
+                    ((PlayGamesPlatform)Social.Active).ShowLeaderboardUI(GPGSIds.leaderboard_ninja_throw_high_score);
                 else
                     Debug.Log("Add Score Fail");
             });
