@@ -182,6 +182,7 @@ public static class Game
             {
                 parts.Add("anim " + (anim.runtimeAnimatorController != null ? anim.runtimeAnimatorController.name : "") + (anim.state != null ? ":" + anim.state : ""));
             }
+            if (t.GetComponent<SnapScrolling>() != null) parts.Add("page " + t.GetComponent<SnapScrolling>().selectPanID);
             if (t.root.name != "Canvas") parts.Add("at " + t.position);
             if (parts.Count > 0)
             {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -32,6 +33,41 @@ public class Play : IDisposable
             Game.Execute(line);
         }
         return output.ToString().Substring(start);
+    }
+
+    public string Screen()
+    {
+        return Run("screen");
+    }
+
+    /// <summary>Starts a game and kills its enemies until the boss is out.</summary>
+    public void KillEnemies()
+    {
+        Run("key space\nwait 2");
+        for (int i = 0; i < 20 && GamePlayController.instance.bossActive == null; i++)
+        {
+            Run("key space\nwait 0.3\nhit enemy head\nwait 1.5");
+        }
+        Run("wait 1");
+    }
+
+    /// <summary>Plays a level to the boss's death and the reload that follows.</summary>
+    public void WinLevel()
+    {
+        int level = GameManager.instance.Level;
+        KillEnemies();
+        for (int i = 0; i < 20 && GameManager.instance.Level == level; i++)
+        {
+            Run("key space\nwait 0.3\nhit boss head\nwait 1.5");
+        }
+        Run("wait 6");
+    }
+
+    /// <summary>Saves a value as a returning player's prefs would hold it, and starts again.</summary>
+    public void Saved(string key, int value)
+    {
+        PlayerPrefs.SetInt(key, value);
+        Restart();
     }
 
     /// <summary>Quits and starts the host again on the same PlayerPrefs file.</summary>
