@@ -70,12 +70,13 @@ public class Play : IDisposable
         Restart();
     }
 
-    /// <summary>Quits and starts the host again on the same PlayerPrefs file.</summary>
-    public void Restart()
+    /// <summary>Quits and starts the host again on the same PlayerPrefs file; returns what the start wrote.</summary>
+    public string Restart()
     {
-        Game.Execute("quit");
         PlayerPrefs.Save();
+        int start = output.GetStringBuilder().Length;
         Game.Start();
+        return output.ToString().Substring(start);
     }
 
     public void Dispose()
