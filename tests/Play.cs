@@ -35,6 +35,12 @@ public class Play : IDisposable
         return output.ToString().Substring(start);
     }
 
+    /// <summary>How many lines of the text match the pattern.</summary>
+    public static int Count(string text, string pattern)
+    {
+        return System.Text.RegularExpressions.Regex.Matches(text, pattern, System.Text.RegularExpressions.RegexOptions.Multiline).Count;
+    }
+
     public string Screen()
     {
         return Run("screen");
@@ -81,6 +87,12 @@ public class Play : IDisposable
 
     public void Dispose()
     {
+        foreach (string name in new[] { "FB_USER", "FB_GRAPH_DIR", "GPG_PLAYER" })
+        {
+            Environment.SetEnvironmentVariable(name, null);
+        }
+        Facebook.Unity.FB.LogOut();
+        GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
         Console.SetOut(console);
         File.Delete(prefsPath);
     }

@@ -1,15 +1,9 @@
 using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 public class PlayTests
 {
-    static int Count(string text, string pattern)
-    {
-        return Regex.Matches(text, pattern, RegexOptions.Multiline).Count;
-    }
-
     static GameObject[] Stars(string layer)
     {
         return Engine.Roots.Where(r => r.tag == "Shuriken" && r.layer == LayerMask.NameToLayer(layer)).ToArray();
@@ -30,7 +24,7 @@ public class PlayTests
                 }
                 string blackList = play.Run("click BlackListView\nscreen");
                 Assert.Contains("title: \"List No.1\"", blackList);
-                Assert.Equal(3, Count(blackList, "^ *nameBoss: "));
+                Assert.Equal(3, Play.Count(blackList, "^ *nameBoss: "));
                 play.Restart();
             }
         }
@@ -49,7 +43,7 @@ public class PlayTests
             for (int i = 1; i <= enemies; i++)
             {
                 string killed = play.Run("key space\nwait 0.1\nkey space\nwait 0.2\nhit enemy\nwait 1.5\nscreen");
-                Assert.Equal(1, Count(killed, "^011\\(Clone\\)\\(Clone\\)") + Count(killed, "^  +011\\(Clone\\)\\(Clone\\)"));
+                Assert.Equal(1, Play.Count(killed, "^011\\(Clone\\)\\(Clone\\)") + Play.Count(killed, "^  +011\\(Clone\\)\\(Clone\\)"));
                 Assert.Contains("scoreTxt: \"" + i + "\"", killed);
             }
             string boss = play.Run("wait 1\nscreen");

@@ -1,15 +1,9 @@
 using System.Linq;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 public class ShopTests
 {
-    static int Count(string text, string pattern)
-    {
-        return Regex.Matches(text, pattern, RegexOptions.Multiline).Count;
-    }
-
     [Fact]
     public void TheWeaponShopEquipsOwnedWeaponsAndUnlocksOneAtRandomFor250()
     {
@@ -17,10 +11,10 @@ public class ShopTests
         {
             string list = play.Run("click shopWeaponBtn\nwait 1.5\nscreen");
             Assert.Equal(new Vector3(0.5f, -2), GamePlayController.instance.player.transform.position);
-            Assert.Equal(27, Count(list, "^ *itemWeapon\\(Clone\\): \\[button\\]"));
-            Assert.Equal(26, Count(list, "^ *lock: sprite lock"));
+            Assert.Equal(27, Play.Count(list, "^ *itemWeapon\\(Clone\\): \\[button\\]"));
+            Assert.Equal(26, Play.Count(list, "^ *lock: sprite lock"));
             Assert.Matches("icon: sprite Icon011\n *panelIndexWeapon: sprite", list);
-            Assert.Equal(3, Count(list, "randomBtnRD: \\[button disabled\\]"));
+            Assert.Equal(3, Play.Count(list, "randomBtnRD: \\[button disabled\\]"));
             Assert.Contains("content: page 0", list);
             Assert.Contains("content: page 1", play.Run("drag listViewWeapon -1000\nwait 1\nscreen"));
             Assert.Contains("titleMission: \"DEFEAT NINJA TO UNLOCK\"", play.Run("click itemWeapon(Clone) 2\nscreen"));
@@ -93,12 +87,12 @@ public class ShopTests
             }
             play.Saved("JPY Coin", 249);
             string poor = play.Run("click shopWeaponBtn\nwait 1.5\nscreen");
-            Assert.Equal(2, Count(poor, "randomBtnRD: \\[button disabled\\]"));
+            Assert.Equal(2, Play.Count(poor, "randomBtnRD: \\[button disabled\\]"));
             Assert.DoesNotContain("randomBtnRD: [button]", poor);
             Assert.Contains("no active button", play.Run("click randomBtnRD 2"));
             Assert.Contains("jpyTxt: \"249\"", play.Run("click randomBtnRD 0\nwait 4\nscreen"));
             play.Saved("JPY Coin", 250);
-            Assert.Equal(2, Count(play.Run("click shopWeaponBtn\nwait 1.5\nscreen"), "randomBtnRD: \\[button\\]"));
+            Assert.Equal(2, Play.Count(play.Run("click shopWeaponBtn\nwait 1.5\nscreen"), "randomBtnRD: \\[button\\]"));
         }
     }
 
