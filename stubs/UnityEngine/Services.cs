@@ -16,7 +16,7 @@ namespace UnityEngine
         public static float time { get; internal set; }
     }
 
-    public enum KeyCode { None, Space, Q, Escape, Return }
+    public enum KeyCode { None, Space, Q }
 
     public static class Input
     {
