@@ -145,7 +145,14 @@ namespace UnityEngine.Events
             }
             foreach (UnityAction listener in listeners.ToList())
             {
-                listener();
+                try
+                {
+                    listener();
+                }
+                catch (Exception e)
+                {
+                    Engine.LogException(e);
+                }
             }
         }
 

@@ -157,7 +157,7 @@ namespace UnityEngine
             }
         }
 
-        static void LogException(Exception e)
+        internal static void LogException(Exception e)
         {
             string where = (e.StackTrace ?? "").Split('\n').FirstOrDefault()?.Trim();
             Debug.Log(e.GetType().Name + ": " + e.Message + " " + where);
