@@ -153,7 +153,7 @@ public static class Game
         return root.tag == "Ground" && root.transform.position == position;
     }
 
-    /// <summary>Every active object with what it shows, indented by depth.</summary>
+    /// <summary>Every active object, indented by depth, with what it shows.</summary>
     static string Screen()
     {
         StringBuilder screen = new StringBuilder();
@@ -184,10 +184,7 @@ public static class Game
             }
             if (t.GetComponent<SnapScrolling>() != null) parts.Add("page " + t.GetComponent<SnapScrolling>().selectPanID);
             if (t.root.name != "Canvas") parts.Add("at " + t.position);
-            if (parts.Count > 0)
-            {
-                screen.Append(new string(' ', depth * 2)).Append(t.name).Append(": ").AppendLine(string.Join(" ", parts));
-            }
+            screen.Append(new string(' ', depth * 2)).Append(t.name).AppendLine(parts.Count > 0 ? ": " + string.Join(" ", parts) : "");
         }
         return screen.ToString();
     }

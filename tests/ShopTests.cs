@@ -13,7 +13,7 @@ public class ShopTests
             Assert.Equal(new Vector3(0.5f, -2), GamePlayController.instance.player.transform.position);
             Assert.Equal(27, Play.Count(list, "^ *itemWeapon\\(Clone\\): \\[button\\]"));
             Assert.Equal(26, Play.Count(list, "^ *lock: sprite lock"));
-            Assert.Matches("icon: sprite Icon011\n *panelIndexWeapon: sprite", list);
+            Assert.Matches("icon: sprite Icon011\n *frame\n *panelIndexWeapon: sprite", list);
             Assert.Equal(3, Play.Count(list, "randomBtnRD: \\[button disabled\\]"));
             Assert.Contains("content: page 0", list);
             Assert.Contains("content: page 1", play.Run("drag listViewWeapon -1000\nwait 1\nscreen"));
@@ -21,7 +21,7 @@ public class ShopTests
 
             string unlocked = play.Run("click DeActiveGameObj\nclick ReturnMainMenu\nkey q\nwait 0.1\nclick shopWeaponBtn\nwait 1.5\nclick randomBtnRD 0\nwait 4\nscreen");
             Assert.Contains("jpyTxt: \"750\"", unlocked);
-            Assert.Matches("icon: sprite Icon012\n *panelIndexWeapon: sprite", unlocked);
+            Assert.Matches("icon: sprite Icon012\n *frame\n *panelIndexWeapon: sprite", unlocked);
             Assert.Contains("  012(Clone): sprite Weapon012", unlocked);
             string info = play.Run("click Active\nscreen");
             Assert.Contains("    icon: sprite Icon012", info);
@@ -38,7 +38,7 @@ public class ShopTests
         {
             string list = play.Run("key q\nwait 0.1\nclick shopWeaponBtn\nwait 1.5\nclick randomBtnRD 0\nwait 4\nclick ReturnMainMenu\nclick shopCharacterBtn\nwait 1.5\nscreen");
             Assert.Matches("nameCharacter: \"Anbu Female\"\n.*\n *new: sprite new", list);
-            Assert.Matches("nameCharacter: \"Anbu Male\"\n.*\n.*sliderMission: 2/3\n *valueMission: \"2/3\"", list);
+            Assert.Matches("nameCharacter: \"Anbu Male\"\n.*\n.*sliderMission: 2/3\n(.*\n){2} *valueMission: \"2/3\"", list);
             Assert.Contains("titleMission: \"THROW 100 HEADSHOT\"", play.Run("click itemCharacter(Clone) 3\nscreen"));
 
             string chosen = play.Run("click DeActiveGameObj\nclick itemCharacter(Clone) 0\nwait 1\nscreen");

@@ -56,7 +56,6 @@ namespace UnityEngine
                 body.Step(Time.deltaTime);
             }
             Input.BeginFrame();
-            RunStarts();
             Send("Update");
             RunCoroutines(false);
             Send("LateUpdate");
