@@ -70,10 +70,7 @@ public static class Scene0
 
     static Slider Bar(string name, Transform parent, bool active = true)
     {
-        Slider slider = Add<Slider>(name, parent, active);
-        Obj("Background", slider.transform, typeof(RectTransform));
-        Obj("Fill Area", slider.transform, typeof(RectTransform));
-        return slider;
+        return Add<Slider>(name, parent, active);
     }
 
     static Button Btn(string name, Transform parent, UnityEngine.Object target, string method, params object[] args)
@@ -190,7 +187,10 @@ public static class Scene0
         itemCharacter = Obj("itemCharacter", assets.transform, typeof(RectTransform), typeof(Button), typeof(Image));
         Label("nameCharacter", itemCharacter.transform);
         Add<Animator>("animCharacter", itemCharacter.transform);
-        Label("valueMission", Bar("sliderMission", itemCharacter.transform, false).transform);
+        Transform mission = Bar("sliderMission", itemCharacter.transform, false).transform;
+        Obj("Background", mission, typeof(RectTransform));
+        Obj("Fill Area", mission, typeof(RectTransform));
+        Label("valueMission", mission);
         Pic("new", itemCharacter.transform, false);
 
         coinReward = Obj("coinReward", assets.transform, typeof(RectTransform), typeof(Animator));

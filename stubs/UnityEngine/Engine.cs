@@ -461,7 +461,7 @@ namespace UnityEngine
                 foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     bool serialized = engineType || field.IsPublic || field.IsDefined(typeof(SerializeField));
-                    if (serialized && !field.IsNotSerialized && !field.IsInitOnly)
+                    if (serialized && !field.IsDefined(typeof(NonSerializedAttribute)) && !field.IsInitOnly)
                     {
                         field.SetValue(copy, MapValue(field.GetValue(source), map));
                     }
