@@ -381,10 +381,6 @@ namespace UnityEngine
             {
                 return until.predicate();
             }
-            if (c.waiting is Coroutine inner)
-            {
-                return inner.done;
-            }
             return frame > c.waitFrame;
         }
 
