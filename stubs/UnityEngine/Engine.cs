@@ -60,10 +60,11 @@ namespace UnityEngine
             RunCoroutines(false);
             Send("LateUpdate");
             RunCoroutines(true);
-            foreach (KeyValuePair<Object, float> due in destroys.Where(d => Time.time >= d.Value - 1e-4f).ToList())
+            List<KeyValuePair<Object, float>> due = destroys.Where(d => Time.time >= d.Value - 1e-4f).ToList();
+            destroys.RemoveAll(d => Time.time >= d.Value - 1e-4f);
+            foreach (KeyValuePair<Object, float> destroy in due)
             {
-                destroys.Remove(due);
-                DestroyNow(due.Key);
+                DestroyNow(destroy.Key);
             }
             Input.EndFrame();
             if (SceneManager.pending >= 0)
