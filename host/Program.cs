@@ -136,7 +136,7 @@ public static class Game
     {
         GamePlayController game = GamePlayController.instance;
         GameObject goal = target == "enemy" ? game.enemyActive : target == "boss" ? game.bossActive : target == "player" ? game.player
-            : target == "ground" && game.enemyActive != null ? Engine.Roots.FirstOrDefault(r => r.CompareGround(game.FindGround(3))) : null;
+            : target == "ground" && game.enemyActive != null ? Engine.Roots.FirstOrDefault(r => r.tag == "Ground" && r.transform.position == game.FindGround(3)) : null;
         string thrower = target == "player" ? "Enemy" : "Player";
         GameObject star = Engine.Roots.LastOrDefault(r => r.tag == "Shuriken" && r.layer == LayerMask.NameToLayer(thrower) && r.activeInHierarchy);
         if (goal == null || star == null)
@@ -146,11 +146,6 @@ public static class Game
         }
         Transform part = head ? goal.GetComponentsInChildren<Transform>().First(t => t.name == "Head") : goal.transform;
         Engine.Contact(star.GetComponent<Collider2D>(), part.GetComponent<Collider2D>());
-    }
-
-    static bool CompareGround(this GameObject root, Vector3 position)
-    {
-        return root.tag == "Ground" && root.transform.position == position;
     }
 
     /// <summary>Every active object, indented by depth, with what it shows.</summary>
