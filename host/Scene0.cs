@@ -428,7 +428,7 @@ public static class Scene0
         snap.GetComponent<HorizontalLayoutGroup>().spacing = 100;
         snap.panPrefabs = pages;
         snap.scaleOffset = 1;
-        snap.snapSpeed = 10;
+        snap.snapSpeed = 50;
         marker = Pic(markerName, list.transform).gameObject;
         marker.AddComponent<Animator>();
         Btn("ReturnMainMenu", list.transform, game, "ReturnMainMenu");

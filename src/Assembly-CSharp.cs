@@ -679,6 +679,7 @@ public class ShopCharacter : MonoBehaviour
 			indexCharacter++;
 		}
 		SetCharacterForUse(indexCharacter, index);
+		panelItems[index].GetComponent<Button>().onClick.RemoveAllListeners();
 		panelItems[index].GetComponent<Button>().onClick.AddListener(() =>
 		{
 			SetCharacterForUse(indexCharacter, index);

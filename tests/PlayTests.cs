@@ -205,7 +205,11 @@ public class PlayTests
             Assert.Equal(game.FindGround(3) + new Vector3(0, 0.8f), game.enemyActive.transform.position);
             Assert.True(game.bossActive == null);
             game.sliderLevel.value = game.sliderLevel.maxValue;
-            play.Run("wait 2\nkey space\nwait 0.3\nhit enemy\nwait 0.1");
+            play.Run("wait 2\nkey space\nwait 0.1");
+            // The player is mirrored toward the middle, so its aim and its star head for the enemy.
+            float toEnemy = System.Math.Sign(game.enemyActive.transform.position.x - game.player.transform.position.x);
+            Assert.Equal(toEnemy, System.Math.Sign(Stars("Player").Single().GetComponent<Rigidbody2D>().velocity.x));
+            play.Run("wait 0.2\nhit enemy\nwait 0.1");
             Assert.True(game.bossActive != null && !game.bossActive.activeSelf);
             play.Run("wait 1");
             Assert.True(game.bossActive.activeSelf);

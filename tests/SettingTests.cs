@@ -66,7 +66,10 @@ public class SettingTests
             play.Saved("Level", 5);
             string suggested = play.Screen();
             Assert.Contains("FacebookLogin: [button]", suggested);
-            Assert.DoesNotContain("FacebookLogin: [button]", play.Run("click DeActiveGameObj\nclick BlackListView\nclick xBtn\nkey space\nwait 2\nkey space\nwait 1.2\nhit player\nwait 8\nclick ReLoadScene\nwait 0.1\nscreen"));
+            Assert.Contains("  gameOverPanel", play.Run("click DeActiveGameObj\nclick BlackListView\nclick xBtn\nkey space\nwait 2\nkey space\nwait 1.2\nhit player\nwait 9\nscreen"));
+            string reloaded = play.Run("click ReLoadScene\nwait 0.1\nscreen");
+            Assert.Contains("  mainPanel", reloaded);
+            Assert.DoesNotContain("FacebookLogin: [button]", reloaded);
             play.Saved("Sasuke", 0);
             Assert.DoesNotContain("FacebookLogin: [button]", play.Screen());
         }
@@ -107,7 +110,9 @@ public class SettingTests
             play.Saved("Best Score", 40);
             Environment.SetEnvironmentVariable("GPG_PLAYER", null);
             Assert.Contains("Login failed", play.Run("click SetActiveGameObj\nclick LogIn\nclick OnShowLeaderBoard 1"));
-            Assert.Contains("p1 30", play.Run("click OnShowLeaderBoard 1"));
+            string signedOut = play.Run("click OnShowLeaderBoard 1");
+            Assert.Contains("Leaderboard: no player is signed in", signedOut);
+            Assert.DoesNotContain("p1", signedOut);
         }
     }
 }

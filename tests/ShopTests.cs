@@ -51,6 +51,10 @@ public class ShopTests
             Assert.InRange(index, 1, 8);
             Assert.NotEqual(2, index);
             Assert.Contains("player: anim " + CharacterManganer.instance.GetCharacterForShow(index).nameCharacter, unlocked);
+            // The drawn character's item now equips it and no longer opens its mission.
+            string clicked = play.Run("click itemCharacter(Clone) 0\nwait 1\nclick itemCharacter(Clone) " + index + "\nwait 1\nscreen");
+            Assert.Contains("player: anim " + CharacterManganer.instance.GetCharacterForShow(index).nameCharacter, clicked);
+            Assert.DoesNotContain("titleMission", clicked);
         }
     }
 
@@ -123,7 +127,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void AChoiceSavesItsPageAndSlotKeys()
+    public void AChoiceSavesItsPageAndSlotKeysAndTheListsOpenOnIt()
     {
         using (Play play = new Play())
         {
@@ -140,6 +144,9 @@ public class ShopTests
             play.Restart();
             Assert.Equal("022", WeaponManager.instance.GetDataWeapon().nameShuriken);
             Assert.Contains("player: anim Kakashi", play.Screen());
+            // The lists open on the equipped items' page.
+            Assert.Matches("listViewWeapon\n *content: page 1", play.Run("click shopWeaponBtn\nwait 1.5\nscreen"));
+            Assert.Matches("listViewCharacter\n *content: page 1", play.Run("click ReturnMainMenu\nclick shopCharacterBtn\nwait 1.5\nscreen"));
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Google Play Games for Unity (GooglePlayGames, GooglePlayGames.BasicApi): no network.
 // The sign-in takes the player that GPG_PLAYER names and fails with none; each board keeps its
-// players' best scores.
+// players' best scores, shown to a signed-in player only.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -52,6 +52,11 @@ namespace GooglePlayGames
 
         public void ShowLeaderboardUI()
         {
+            if (!user.authenticated)
+            {
+                Debug.Log("Leaderboard: no player is signed in");
+                return;
+            }
             foreach (string board in boards.Keys)
             {
                 ShowLeaderboardUI(board);
@@ -60,6 +65,11 @@ namespace GooglePlayGames
 
         public void ShowLeaderboardUI(string board)
         {
+            if (!user.authenticated)
+            {
+                Debug.Log("Leaderboard: no player is signed in");
+                return;
+            }
             boards.TryGetValue(board, out Dictionary<string, long> scores);
             Debug.Log("Leaderboard " + board + ": " + string.Join(", ", (scores ?? new Dictionary<string, long>())
                 .OrderByDescending(s => s.Value).Select(s => s.Key + " " + s.Value)));

@@ -111,11 +111,39 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         public Quaternion rotation = Quaternion.identity;
 
+        // The parents' scales compose as in Unity (nothing here rotates), so a mirrored parent mirrors its children.
+        internal Vector3 lossyScale
+        {
+            get
+            {
+                Vector3 scale = parentTransform == null ? Vector3.one : parentTransform.lossyScale;
+                return new Vector3(scale.x * localScale.x, scale.y * localScale.y, scale.z * localScale.z);
+            }
+        }
         public Vector3 position
         {
-            get { return parentTransform == null ? localPosition : parentTransform.position + localPosition; }
-            set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
+            get
+            {
+                if (parentTransform == null)
+                {
+                    return localPosition;
+                }
+                Vector3 origin = parentTransform.position, scale = parentTransform.lossyScale;
+                return new Vector3(origin.x + localPosition.x * scale.x, origin.y + localPosition.y * scale.y, origin.z + localPosition.z * scale.z);
+            }
+            set
+            {
+                if (parentTransform == null)
+                {
+                    localPosition = value;
+                    return;
+                }
+                Vector3 origin = parentTransform.position, scale = parentTransform.lossyScale;
+                localPosition = new Vector3(Unscale(value.x - origin.x, scale.x), Unscale(value.y - origin.y, scale.y), Unscale(value.z - origin.z, scale.z));
+            }
         }
+        // A flat parent (a scale of 0, as a Vector2 scale leaves z) keeps the offset as it is.
+        static float Unscale(float offset, float scale) { return scale == 0 ? offset : offset / scale; }
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
         public int childCount { get { return children.Count; } }
