@@ -14,6 +14,8 @@ public class Play : IDisposable
 {
     readonly StringWriter output = new StringWriter();
     readonly TextWriter console = Console.Out;
+    /// <summary>Starts a game, throws, and lets the enemy's answer hit the player.</summary>
+    public const string Killed = "key space\nwait 2\nkey space\nwait 1.2\nhit player\n";
     public readonly string prefsPath = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
 
     public Play(int seed = 1)

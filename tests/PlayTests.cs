@@ -4,9 +4,6 @@ using Xunit;
 
 public class PlayTests
 {
-    /// <summary>Starts a game, throws, and lets the enemy's answer hit the player.</summary>
-    const string Killed = "key space\nwait 2\nkey space\nwait 1.2\nhit player\n";
-
     static GameObject[] Stars(string layer)
     {
         return Engine.Roots.Where(r => r.tag == "Shuriken" && r.layer == LayerMask.NameToLayer(layer)).ToArray();
@@ -121,7 +118,7 @@ public class PlayTests
     {
         using (Play play = new Play())
         {
-            string offer = play.Run(Killed + "wait 3\nscreen");
+            string offer = play.Run(Play.Killed + "wait 3\nscreen");
             Assert.Contains("player: anim Choji:Died", offer);
             Assert.Contains("continueBtn: [button]", offer);
             string revived = play.Run("click continueBtn\nwait 1.5\nscreen");
@@ -141,7 +138,7 @@ public class PlayTests
     {
         using (Play play = new Play())
         {
-            play.Run(Killed + "wait 3");
+            play.Run(Play.Killed + "wait 3");
             string before = play.Run("wait 4.5");
             Assert.DoesNotContain("Ad: interstitial", before);
             string after = play.Run("wait 1.5\nscreen");
@@ -155,7 +152,7 @@ public class PlayTests
     {
         using (Play play = new Play())
         {
-            string over = play.Run(Killed + "wait 5\nclick noBtn\nscreen");
+            string over = play.Run(Play.Killed + "wait 5\nclick noBtn\nscreen");
             Assert.DoesNotContain("continueBtn", over);
             Assert.Contains("levelTxt2: \"LEVEL:1\"", over);
         }
@@ -167,7 +164,7 @@ public class PlayTests
         using (Play play = new Play())
         {
             ShowAdsMaganer.instance.isLoadVideoReward = false;
-            string over = play.Run(Killed + "wait 3\nscreen");
+            string over = play.Run(Play.Killed + "wait 3\nscreen");
             Assert.DoesNotContain("continueBtn", over);
             Assert.Contains("levelTxt2", over);
         }

@@ -66,7 +66,7 @@ public class SettingTests
             play.Saved("Level", 5);
             string suggested = play.Screen();
             Assert.Contains("FacebookLogin: [button]", suggested);
-            Assert.Contains("  gameOverPanel", play.Run("click DeActiveGameObj\nclick BlackListView\nclick xBtn\nkey space\nwait 2\nkey space\nwait 1.2\nhit player\nwait 9\nscreen"));
+            Assert.Contains("  gameOverPanel", play.Run("click DeActiveGameObj\nclick BlackListView\nclick xBtn\n" + Play.Killed + "wait 9\nscreen"));
             string reloaded = play.Run("click ReLoadScene\nwait 0.1\nscreen");
             Assert.Contains("  mainPanel", reloaded);
             Assert.DoesNotContain("FacebookLogin: [button]", reloaded);

@@ -50,10 +50,11 @@ public class ShopTests
             int index = CharacterManganer.instance.IndexCharacter;
             Assert.InRange(index, 1, 8);
             Assert.NotEqual(2, index);
-            Assert.Contains("player: anim " + CharacterManganer.instance.GetCharacterForShow(index).nameCharacter, unlocked);
+            string drawn = "player: anim " + CharacterManganer.instance.GetCharacterForShow(index).nameCharacter;
+            Assert.Contains(drawn, unlocked);
             // The drawn character's item now equips it and no longer opens its mission.
             string clicked = play.Run("click itemCharacter(Clone) 0\nwait 1\nclick itemCharacter(Clone) " + index + "\nwait 1\nscreen");
-            Assert.Contains("player: anim " + CharacterManganer.instance.GetCharacterForShow(index).nameCharacter, clicked);
+            Assert.Contains(drawn, clicked);
             Assert.DoesNotContain("titleMission", clicked);
         }
     }

@@ -52,9 +52,8 @@ namespace GooglePlayGames
 
         public void ShowLeaderboardUI()
         {
-            if (!user.authenticated)
+            if (!SignedIn())
             {
-                Debug.Log("Leaderboard: no player is signed in");
                 return;
             }
             foreach (string board in boards.Keys)
@@ -65,14 +64,22 @@ namespace GooglePlayGames
 
         public void ShowLeaderboardUI(string board)
         {
-            if (!user.authenticated)
+            if (!SignedIn())
             {
-                Debug.Log("Leaderboard: no player is signed in");
                 return;
             }
             boards.TryGetValue(board, out Dictionary<string, long> scores);
             Debug.Log("Leaderboard " + board + ": " + string.Join(", ", (scores ?? new Dictionary<string, long>())
                 .OrderByDescending(s => s.Value).Select(s => s.Key + " " + s.Value)));
+        }
+
+        bool SignedIn()
+        {
+            if (!user.authenticated)
+            {
+                Debug.Log("Leaderboard: no player is signed in");
+            }
+            return user.authenticated;
         }
 
         public void SignOut() { user.player = null; }
