@@ -482,6 +482,8 @@ public class ShopCharacter : MonoBehaviour
 				if (!PlayerPrefs.HasKey(infotmp))
 				{
 					Debug.Log(infotmp + " new character");
+					// A character unlocked since the list was built drops its lock and progress.
+					item.transform.GetChild(2).gameObject.SetActive(false);
 					if (item.transform.childCount > 3)
 					{
 						item.transform.GetChild(3).gameObject.SetActive(true);
@@ -605,13 +607,13 @@ public class ShopCharacter : MonoBehaviour
 		randomBtnRD.gameObject.SetActive(false);
 
 		int indexDemo = 0;
-		// This loop ends only when it draws a slot with no "Character:" key. That slot becomes the
-		// final pick.
+		// This loop ends only when it draws a slot with no "Character:" key whose character is not
+		// owned. That slot becomes the final pick.
 		while (true)
 		{
 			indexDemo = UnityEngine.Random.Range (0, panelItems.Count);
 			string key = "Character:" + indexShop + "/" + indexDemo;
-			if (!PlayerPrefs.HasKey(key))
+			if (!PlayerPrefs.HasKey(key) && !PlayerPrefs.HasKey(CharacterManganer.instance.GetCharacterForShow(fromIndex - 1 + indexDemo).nameCharacter))
 			{
 				break;
 			}
@@ -620,9 +622,9 @@ public class ShopCharacter : MonoBehaviour
 		yield return null;
 		int index = 0, indexJust = -1;
 		int countUnlocked = CountCharacterUnlockedInShop();
-		// Fifteen flashes that avoid repeating the last slot. Already seen slots are skipped
-		// without delay but still use up a step. The delay starts at 0.01 s and grows by a frame's
-		// time each flash, so the flicker slows down.
+		// Fifteen flashes that avoid repeating the last slot. Already seen or owned slots are
+		// skipped without delay but still use up a step. The delay starts at 0.01 s and grows by a
+		// frame's time each flash, so the flicker slows down.
 		for (int i = 0; i < 15; i++)
 		{
 			while (true)
@@ -634,7 +636,7 @@ public class ShopCharacter : MonoBehaviour
 				}
 				else
 				{
-					if (countUnlocked >= toIndex - 1)
+					if (countUnlocked >= toIndex - fromIndex - 1)
 					{
 						break;
 					}
@@ -643,7 +645,7 @@ public class ShopCharacter : MonoBehaviour
 
 			SoundManager.instance.ClipEff(1);
 			string info = "Character:" + indexShop + "/" + index;
-			if (PlayerPrefs.HasKey(info))
+			if (PlayerPrefs.HasKey(info) || PlayerPrefs.HasKey(CharacterManganer.instance.GetCharacterForShow(fromIndex - 1 + index).nameCharacter))
 			{
 				continue;
 			}
@@ -685,7 +687,11 @@ public class ShopCharacter : MonoBehaviour
 			SetCharacterForUse(indexCharacter, index);
 		});
 		yield return new WaitForSeconds(1f);
-		CheckGuide();
+		// Every page's button follows the coins that this draw took, not only this page's.
+		foreach (ShopCharacter shop in transform.parent.GetComponentsInChildren<ShopCharacter>())
+		{
+			shop.CheckGuide();
+		}
 		yield return new WaitForSeconds(2f);
 		animPanelIndex.SetTrigger("Idle");
 	}

@@ -59,9 +59,10 @@ public class BigShurikenScript : MonoBehaviour
 
     void FixedUpdate()
     {
-        // Uses Unity's approximate Vector3 equality. The return path only counts once a hit has
-        // happened, so the spawn frame does not trigger it.
-        if(transform.position == posStart && isCollision)
+        // The star is back once it has reached or passed its start along the launch line, as
+        // physics steps seldom land on it exactly. The return path only counts once a hit has
+        // happened, so the spawn frame does not trigger it, and it counts once.
+        if(isCollision && !isCollectedShuriken && Vector2.Dot(transform.position - posStart, velocityStart) <= 0)
         {
             isCollectedShuriken = true;
             Instantiate(buffEff,transform.position,buffEff.transform.rotation);

@@ -142,7 +142,7 @@ public class BlackListScript : MonoBehaviour
                                     randomBossIndex = Random.Range(0, 27);
                                 }
                                 character = CharacterManganer.instance.GetCharacterForShow(randomBossIndex);
-                                if (character.nameCharacter != item.nameCharacter && character.nameCharacter != CharacterManganer.instance.SelecCharacter().nameCharacter)
+                                if (!boss.Exists(b => b.nameCharacter == character.nameCharacter) && character.nameCharacter != CharacterManganer.instance.SelecCharacter().nameCharacter)
                                 {
                                     break;
                                 }
@@ -226,9 +226,9 @@ public class BlackListScript : MonoBehaviour
         for (int i = 0; i <30; i ++) 
         {
             deleteTemp = i;
-            if (PlayerPrefs.HasKey(deleteTemp.ToString())) 
+            if (PlayerPrefs.HasKey("ElementBlackList" + deleteTemp.ToString())) 
             {
-                PlayerPrefs.DeleteKey(deleteTemp.ToString());
+                PlayerPrefs.DeleteKey("ElementBlackList" + deleteTemp.ToString());
             }
         }
     }

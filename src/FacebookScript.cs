@@ -83,11 +83,10 @@ public class FacebookScript : MonoBehaviour {
 		} else if (!string.IsNullOrEmpty (result.PostId)) {
 			// Print post identifier of the shared content
 			Debug.Log (result.PostId);
+			RewardForPlayer (21);
 		} else {
 			// Share succeeded without postID
 			Debug.Log ("ShareLink success!");
-			// The reward is granted only when the share succeeds without a post id; a share that
-			// returns a post id only logs it.
 			RewardForPlayer (21);
 		}
 	}
@@ -131,19 +130,21 @@ public class FacebookScript : MonoBehaviour {
 	}
 
 	public void FacebookInvite () {
-		FB.Mobile.AppInvite (new Uri ("https://play.google.com/store/apps/details?id=com.tappybyte.byteaway"));
+		FB.Mobile.AppInvite (new Uri ("https://play.google.com/store/apps/details?id=com.MelneZa.NinjaThrow"));
 	}
 
 	public void GetFriendsPlayingThisGame () {
 		string query = "/me/friends";
-		// The response is cast without any check; the names are appended to FriendsText one after
-		// another with no separator.
+		// A failed request leaves FriendsText as it was; otherwise each name goes on its own line.
 		FB.API (query, HttpMethod.GET, result => {
+			if (!String.IsNullOrEmpty (result.Error)) {
+				return;
+			}
 			var dictionary = (Dictionary<string, object>) Json.Deserialize (result.RawResult);
 			var friendsList = (List<object>) dictionary["data"];
 			FriendsText.text = string.Empty;
 			foreach (var dict in friendsList)
-				FriendsText.text += ((Dictionary<string, object>) dict)["name"];
+				FriendsText.text += ((Dictionary<string, object>) dict)["name"] + "\n";
 		});
 	}
 

@@ -144,9 +144,12 @@ public class ShopWeapon : MonoBehaviour
             int infoI = panelI;
             Shuriken info = WeaponManager.instance.GetDataWeaponByIndex(i);
             string nameShuriken = info.nameShuriken;
+            // Listeners are cleared first so repeated refreshes don't stack handlers.
+            go.GetComponent<Button>().onClick.RemoveAllListeners();
             if (PlayerPrefs.HasKey(nameShuriken))
             {
                 go.GetComponent<Button>().onClick.AddListener(delegate { SetWeaponForUse(weaponI, infoI); });
+                go.transform.GetChild(2).gameObject.SetActive(false);
             }
             else
             {
@@ -252,7 +255,8 @@ public class ShopWeapon : MonoBehaviour
                 }
                 else
                 {
-                    if (countUnlocked > toIndex - 1)
+                    // Repeats are let through once at most one panel of the page is still locked.
+                    if (countUnlocked >= toIndex - fromIndex - 1)
                     {
                         break;
                     }
@@ -304,7 +308,11 @@ public class ShopWeapon : MonoBehaviour
         GameManager.instance.UpdateMission();
 
         yield return new WaitForSeconds(1f);
-        CheckGuide();
+        // Every page's button follows the coins that this draw took, not only this page's.
+        foreach (ShopWeapon shop in transform.parent.GetComponentsInChildren<ShopWeapon>())
+        {
+            shop.CheckGuide();
+        }
 
         yield return new WaitForSeconds(1f);
         

@@ -73,8 +73,9 @@ public class SnapScrolling : MonoBehaviour
                 selectPanID = i;
             }
             // Scale is panOffset * scaleOffset / distance, clamped to 0.5..1. With panOffset 50,
-            // scaleOffset 1 and distance 100 it gives 0.5, and distance 0 gives 1.
-            float scale = Mathf.Clamp(1 / (distance / panOffset) * scaleOffset, 0.5f, 1f);
+            // scaleOffset 1 and distance 100 it gives 0.5, and distance 0 gives 1, also with no
+            // spacing.
+            float scale = distance == 0 ? 1f : Mathf.Clamp(1 / (distance / panOffset) * scaleOffset, 0.5f, 1f);
             pansScale[i].x = Mathf.SmoothStep(insPans[i].transform.localScale.x, scale, 10f * Time.deltaTime);
             pansScale[i].y = Mathf.SmoothStep(insPans[i].transform.localScale.y, scale, 10f * Time.deltaTime);
             insPans[i].transform.localScale = pansScale[i];

@@ -85,10 +85,12 @@ public class SettingTests
         {
             Environment.SetEnvironmentVariable("FB_GRAPH_DIR", graph);
             Assert.Contains("Facebook: app activated", play.Restart());
+            string store = play.Run("click RateGame").Trim().Substring("OpenURL: ".Length);
             string sent = play.Run("click SetActiveGameObj\nclick FacebookGameRequest\nclick FacebookInvite\nclick GetFriendsPlayingThisGame\nscreen");
             Assert.Contains("Facebook: app request \"Reso Coder Tutorial\": Hey! Come and play this awesome game!", sent);
-            Assert.Contains("Facebook: app invite https://play.google.com/store/apps/details?id=", sent);
-            Assert.Contains("FriendsText: \"AnnBob\"", sent);
+            // The invite links to the game's own store page, the one that the rate button opens.
+            Assert.Contains("Facebook: app invite " + store + "\n", sent);
+            Assert.Contains("FriendsText: \"Ann\nBob\n\"", sent);
         }
         Directory.Delete(graph, true);
     }

@@ -28,6 +28,13 @@ public class ShopTests
             Assert.Contains("damageTxt: \"Damage: 3\"", info);
             Assert.Contains("bulletTxt: \"Bullet: 3\"", info);
             Assert.Contains("bestScoreTxt", play.Run("click DeActive\nclick ReturnMainMenu\nscreen"));
+
+            // A layout group left at its default spacing keeps the centred page at full size.
+            play.Restart();
+            SnapScrolling snap = GamePlayController.instance.snapScrollingWeapon;
+            snap.GetComponent<UnityEngine.UI.HorizontalLayoutGroup>().spacing = 0;
+            play.Run("click shopWeaponBtn\nwait 1.5");
+            Assert.Equal(1f, snap.transform.GetChild(0).localScale.x);
         }
     }
 
@@ -36,7 +43,8 @@ public class ShopTests
     {
         using (Play play = new Play())
         {
-            string list = play.Run("key q\nwait 0.1\nclick shopWeaponBtn\nwait 1.5\nclick randomBtnRD 0\nwait 4\nclick ReturnMainMenu\nclick shopCharacterBtn\nwait 1.5\nscreen");
+            // The character list is built before the weapon unlock completes a mission.
+            string list = play.Run("click shopCharacterBtn\nwait 1.5\nclick ReturnMainMenu\nkey q\nwait 0.1\nclick shopWeaponBtn\nwait 1.5\nclick randomBtnRD 0\nwait 4\nclick ReturnMainMenu\nclick shopCharacterBtn\nwait 1.5\nscreen");
             Assert.Matches("nameCharacter: \"Anbu Female\"\n.*\n *new: sprite new", list);
             Assert.Matches("nameCharacter: \"Anbu Male\"\n.*\n.*sliderMission: 2/3\n(.*\n){2} *valueMission: \"2/3\"", list);
             Assert.Contains("titleMission: \"THROW 100 HEADSHOT\"", play.Run("click itemCharacter(Clone) 3\nscreen"));
@@ -47,6 +55,7 @@ public class ShopTests
 
             string unlocked = play.Run("click randomBtnRD 0\nwait 4\nscreen");
             Assert.Contains("jpyTxt: \"250\"", unlocked);
+            Assert.DoesNotContain("randomBtnRD: [button]", unlocked);
             int index = CharacterManganer.instance.IndexCharacter;
             Assert.InRange(index, 1, 8);
             Assert.NotEqual(2, index);
@@ -98,6 +107,8 @@ public class ShopTests
             Assert.Contains("jpyTxt: \"249\"", play.Run("click randomBtnRD 0\nwait 4\nscreen"));
             play.Saved("JPY Coin", 250);
             Assert.Equal(2, Play.Count(play.Run("click shopWeaponBtn\nwait 1.5\nscreen"), "randomBtnRD: \\[button\\]"));
+            // A draw on one page leaves too few coins for the other page's button as well.
+            Assert.DoesNotContain("randomBtnRD: [button]", play.Run("click randomBtnRD 0\nwait 4\nscreen"));
         }
     }
 
@@ -119,10 +130,18 @@ public class ShopTests
                 Assert.Equal(weapon, PlayerPrefs.GetInt("panelIndexWepon"));
                 Assert.True(PlayerPrefs.HasKey(WeaponManager.instance.GetDataWeapon().nameShuriken));
             }
-            play.Run("click ReturnMainMenu\nclick shopCharacterBtn\nwait 1.5\nclick randomBtnRD 1\nwait 4");
+            // Characters 10 to 16 are owned, as missions unlock them, but were never chosen.
+            for (int owned = 10; owned <= 16; owned++)
+            {
+                PlayerPrefs.SetInt(CharacterManganer.instance.GetCharacterForShow(owned).nameCharacter, 0);
+            }
+            string drawn = play.Run("click ReturnMainMenu\nclick shopCharacterBtn\nwait 1.5\nclick randomBtnRD 1\nwait 4\nscreen");
             Assert.Equal(750, GameManager.instance.JpyCoin);
             int character = CharacterManganer.instance.IndexCharacter;
-            Assert.InRange(character, 9, 17);
+            Assert.Contains(character, new[] { 9, 17 });
+            // Of page 1 only the character left locked still shows its mission progress.
+            string page = drawn.Substring(drawn.IndexOf("pageCharacter10"), drawn.IndexOf("pageCharacter19") - drawn.IndexOf("pageCharacter10"));
+            Assert.Equal(1, Play.Count(page, "sliderMission"));
             Assert.True(PlayerPrefs.HasKey("Character:1/" + (character - 9)));
         }
     }
