@@ -674,12 +674,7 @@ public class ShopCharacter : MonoBehaviour
 		Animator animPanelIndex = panelIndexCharacter.GetComponent<Animator>();
 		animPanelIndex.SetTrigger("Switch");
 		
-		// Gives fromIndex - 1 + index, the global character index of the slot.
-		int indexCharacter = fromIndex - 1;
-		for (int i = 0; i < index; i++)
-		{
-			indexCharacter++;
-		}
+		int indexCharacter = fromIndex - 1 + index;
 		SetCharacterForUse(indexCharacter, index);
 		panelItems[index].GetComponent<Button>().onClick.RemoveAllListeners();
 		panelItems[index].GetComponent<Button>().onClick.AddListener(() =>

@@ -92,8 +92,7 @@ public class BlackListScript : MonoBehaviour
         // new list is generated.
         if (!PlayerPrefs.HasKey("BlackListScriptSave")) 
         {
-            int level;
-            level = GameManager.instance.Level;
+            int level = GameManager.instance.Level;
             int index = 0;
             while(boss.Count < bossCount) 
             {
@@ -166,12 +165,11 @@ public class BlackListScript : MonoBehaviour
         }else 
         {
             int randomBossIndex = 0;
-            int index = 0;
             // Reads up to six slots, ElementBlackList0..5, and skips missing keys. The boss count
             // therefore comes from what was saved, not from bossCount.
             for (int i = 0;i< 6;i++) 
             {
-                string elementKeyName = "ElementBlackList"+ index.ToString();
+                string elementKeyName = "ElementBlackList"+ i.ToString();
                 if (PlayerPrefs.HasKey(elementKeyName)) 
                 {
                     randomBossIndex = PlayerPrefs.GetInt(elementKeyName);
@@ -180,7 +178,6 @@ public class BlackListScript : MonoBehaviour
                     GameObject gameObject = Instantiate(itemBlackList, content, false);
                     blackList.Add(gameObject);
                 }
-                index++;
             }
         }
         int elementIndex = 0;
@@ -222,13 +219,11 @@ public class BlackListScript : MonoBehaviour
     {
         GetBossIndex = 0;
         PlayerPrefs.DeleteKey("BlackListScriptSave");
-        int deleteTemp = 0;
         for (int i = 0; i <30; i ++) 
         {
-            deleteTemp = i;
-            if (PlayerPrefs.HasKey("ElementBlackList" + deleteTemp.ToString())) 
+            if (PlayerPrefs.HasKey("ElementBlackList" + i.ToString())) 
             {
-                PlayerPrefs.DeleteKey("ElementBlackList" + deleteTemp.ToString());
+                PlayerPrefs.DeleteKey("ElementBlackList" + i.ToString());
             }
         }
     }

@@ -39,17 +39,14 @@ public class CharacterManganer : MonoBehaviour
         get 
         {
             int countCharacter = 0;
-            int i = 0;
-            for (int j = 0 ; j < ninjas.Count; j++) 
+            for (int i = 0 ; i < ninjas.Count; i++) 
             {
-                // i and j advance together, so every roster entry is checked. A character counts
-                // when a PlayerPrefs key with its name exists.
+                // A character counts when a PlayerPrefs key with its name exists.
                 string cnname = GetCharacterForShow(i).nameCharacter;
                 if (PlayerPrefs.HasKey(cnname)) 
                 {
                     countCharacter++;
                 }
-                i++;
             }
             Debug.Log(countCharacter);
             return countCharacter;

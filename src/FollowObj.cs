@@ -18,7 +18,7 @@ public class FollowObj : MonoBehaviour
         {
             return;
         }
-        if (((transform.position.y) > transformObj.position.y))
+        if (transform.position.y > transformObj.position.y)
         {
             return;
         }

@@ -203,7 +203,7 @@ public class PlayerScript : MonoBehaviour
         anim[0].SetTrigger("Attack");
         // Each clone copies the icon prefab, and the tag and layer are changed so its hits count
         // as a player shuriken.
-        Rigidbody2D shurikenClone = Instantiate(rbShurikenIcon, transform.position, Quaternion.identity) as Rigidbody2D;
+        Rigidbody2D shurikenClone = Instantiate(rbShurikenIcon, transform.position, Quaternion.identity);
         shurikenClone.tag = "Shuriken";
         shurikenClone.gameObject.layer = LayerMask.NameToLayer("Player");
         // This vector runs from the arrow back to the player, and the -speed factor flips it so
@@ -220,17 +220,16 @@ public class PlayerScript : MonoBehaviour
     // Bắn 1 hàng loạt
     IEnumerator LineRandomThrowALotOf(int bullet)
     {
-        int loop = 0;
         spawner.SetActive(false);
 
         for (int i = 0; i < bullet; i++)
         {
             anim[0].SetTrigger("Attack");
-            Rigidbody2D shurikenClone = Instantiate(rbShurikenIcon, transform.position, Quaternion.identity) as Rigidbody2D;
+            Rigidbody2D shurikenClone = Instantiate(rbShurikenIcon, transform.position, Quaternion.identity);
             shurikenClone.tag = "Shuriken";
             shurikenClone.gameObject.layer = LayerMask.NameToLayer("Player");
             Vector2 vector2;
-            if (loop == 0)
+            if (i == 0)
             {
                  vector2 = new Vector2(transform.position.x - pos.position.x, transform.position.y - pos.position.y);
             }
@@ -244,7 +243,6 @@ public class PlayerScript : MonoBehaviour
             vector2.Normalize();
             shurikenClone.velocity = vector2 * -speed;
             GameManager.instance.CountBullet++;
-            loop++;
             // The 0.1 s gap means a 5-round burst takes 0.5 s before isTeleport is set.
             yield return new WaitForSeconds(0.1f);
         }
@@ -254,7 +252,6 @@ public class PlayerScript : MonoBehaviour
     }
     void ThrowALotOf(int bullet)
     {
-        int times = 0;
         anim[0].SetTrigger("Attack");
         spawner.SetActive(false);
         // Fan pattern: the first aim point sits 0.3 below this start, so 4 bullets aim at +0.3, 0,
@@ -262,7 +259,7 @@ public class PlayerScript : MonoBehaviour
         float posY = pos.position.y + 0.6f;
         for (int i = 0; i < bullet; i++)
         {
-            Rigidbody2D shurikenClone = Instantiate(rbShurikenIcon, transform.position, Quaternion.identity) as Rigidbody2D;
+            Rigidbody2D shurikenClone = Instantiate(rbShurikenIcon, transform.position, Quaternion.identity);
             shurikenClone.tag = "Shuriken";
             shurikenClone.gameObject.layer = LayerMask.NameToLayer("Player");
             posY -= 0.3f;
@@ -270,13 +267,11 @@ public class PlayerScript : MonoBehaviour
             vector2.Normalize();
             shurikenClone.velocity = vector2 * -speed;
             GameManager.instance.CountBullet++;
-            times++;
         }
         isTeleport = true;
     }
     void ThrowALotOf2(int bullet)
     {
-        int times = 0;
         anim[0].SetTrigger("Attack");
 
         spawner.SetActive(false);
@@ -284,7 +279,7 @@ public class PlayerScript : MonoBehaviour
         float posY = pos.position.y + 0.4f;
         for (int i = 0; i < bullet; i++)
         {
-            Rigidbody2D shurikenClone = Instantiate(rbShurikenIcon, transform.position, Quaternion.identity) as Rigidbody2D;
+            Rigidbody2D shurikenClone = Instantiate(rbShurikenIcon, transform.position, Quaternion.identity);
             shurikenClone.tag = "Shuriken";
             shurikenClone.gameObject.layer = LayerMask.NameToLayer("Player");
             posY -= 0.2f;
@@ -292,7 +287,6 @@ public class PlayerScript : MonoBehaviour
             vector2.Normalize();
             shurikenClone.velocity = vector2 * -speed;
             GameManager.instance.CountBullet++;
-            times++;
         }
         isTeleport = true;
     }
@@ -304,7 +298,7 @@ public class PlayerScript : MonoBehaviour
         for (int i = 0; i < bullet; i++)
         {
             anim[0].SetTrigger("Attack");
-            Rigidbody2D shurikenClone = Instantiate(rbShurikenIcon, transform.position, Quaternion.identity) as Rigidbody2D;
+            Rigidbody2D shurikenClone = Instantiate(rbShurikenIcon, transform.position, Quaternion.identity);
             shurikenClone.tag = "Shuriken";
             shurikenClone.gameObject.layer = LayerMask.NameToLayer("Player");
             Vector2 vector2 = new Vector2(transform.position.x - pos.position.x, transform.position.y - posY);

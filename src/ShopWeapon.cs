@@ -293,12 +293,7 @@ public class ShopWeapon : MonoBehaviour
         animPanelIndex.SetTrigger("Switch");
 
         // set weapon
-        int indexWeapon = fromIndex - 1;
-        // This equals fromIndex - 1 + index, the same mapping ShowWeapon uses.
-        for (int i = 0; i < index; i++)
-        {
-            indexWeapon++;
-        }
+        int indexWeapon = fromIndex - 1 + index;
         SetWeaponForUse(indexWeapon, index);
         Button btnPanelItem = panelItems[index].GetComponent<Button>();
         // This drops the mission link from a locked panel, so clicking it now equips.

@@ -170,10 +170,9 @@ public class ShurikenScript : MonoBehaviour
     }
     private Vector2 VectorVelocity(Vector3 posTarget)
     {
-        Vector2 val = Vector2.zero;
         // Unit vector pointing from the target to the star. A zero offset stays zero after
         // Normalize.
-        val = new Vector2(transform.position.x - posTarget.x, transform.position.y - posTarget.y);
+        Vector2 val = new Vector2(transform.position.x - posTarget.x, transform.position.y - posTarget.y);
         val.Normalize();
         return val;
     }

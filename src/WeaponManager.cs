@@ -30,15 +30,13 @@ public class WeaponManager : MonoBehaviour
         get
         {
             int countWeapon = 0;
-            int index = 0;
             for (int i = 0; i < shurikens.Count; i++)
             {
-                string nameShuriken = GetDataWeaponByIndex(index).nameShuriken;
+                string nameShuriken = GetDataWeaponByIndex(i).nameShuriken;
                 if (PlayerPrefs.HasKey(nameShuriken))
                 {
                     countWeapon++;
                 }
-                index++;
             }
             Debug.Log(countWeapon);
             return countWeapon;
