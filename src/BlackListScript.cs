@@ -122,7 +122,7 @@ public class BlackListScript : MonoBehaviour
                     string elementKeyName = "ElementBlackList"+ index.ToString();
                     // The roster index is stored rather than the Ninja, so the list can be rebuilt
                     // on reload. Keys run ElementBlackList0, ElementBlackList1, and so on.
-                    CreatKey(elementKeyName, randomBossIndex);
+                    CreateKey(elementKeyName, randomBossIndex);
                     index++;
                 }else 
                 {
@@ -152,7 +152,7 @@ public class BlackListScript : MonoBehaviour
                     GameObject gameObject = Instantiate(itemBlackList, content, false);
                     blackList.Add(gameObject);
                     string elementKeyName = "ElementBlackList"+ index.ToString();
-                    CreatKey(elementKeyName, randomBossIndex);
+                    CreateKey(elementKeyName, randomBossIndex);
                     index++;
                 }
             }
@@ -210,7 +210,7 @@ public class BlackListScript : MonoBehaviour
             rewardBtn.GetComponent<Animator>().SetTrigger("Switch");
         }
     }
-    private void CreatKey(string key, int value) 
+    private void CreateKey(string key, int value) 
     {
         PlayerPrefs.SetInt(key, value);
     }

@@ -43,7 +43,7 @@ public class BossScript : MonoBehaviour {
 	void Awake () {
 		myBody = GetComponent<Rigidbody2D> ();
 		anim = GetComponent<Animator> ();
-		CreatKeyUseWeapon ();
+		CreateKeyUseWeapon ();
 	}
 
 	void Start () {
@@ -87,13 +87,13 @@ public class BossScript : MonoBehaviour {
 		}
 	}
 
-	void CreatKeyUseWeapon () {
+	void CreateKeyUseWeapon () {
 		// The weapon index is chosen once and kept across sessions until PlayerWin deletes the
 		// key, so the same boss keeps its weapon after a restart.
 		if (!PlayerPrefs.HasKey ("IndexWeaponBoss")) {
 			// Int Random.Range excludes the upper bound, giving indices 0 to 26.
-			int indexWeaponFroBoss = Random.Range(0, 27);
-			PlayerPrefs.SetInt("IndexWeaponBoss", indexWeaponFroBoss);
+			int indexWeaponForBoss = Random.Range(0, 27);
+			PlayerPrefs.SetInt("IndexWeaponBoss", indexWeaponForBoss);
 		}
 	}
 

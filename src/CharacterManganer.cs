@@ -42,8 +42,8 @@ public class CharacterManganer : MonoBehaviour
             for (int i = 0 ; i < ninjas.Count; i++) 
             {
                 // A character counts when a PlayerPrefs key with its name exists.
-                string cnname = GetCharacterForShow(i).nameCharacter;
-                if (PlayerPrefs.HasKey(cnname)) 
+                string nameCharacter = GetCharacterForShow(i).nameCharacter;
+                if (PlayerPrefs.HasKey(nameCharacter)) 
                 {
                     countCharacter++;
                 }
@@ -59,8 +59,8 @@ public class CharacterManganer : MonoBehaviour
         {
             instance = this;
         }
-        LoadChacracter();
-        // Runs after LoadChacracter. On first launch it seeds selected index 2 and a "Choji" key,
+        LoadCharacter();
+        // Runs after LoadCharacter. On first launch it seeds selected index 2 and a "Choji" key,
         // so that character counts in CountCharacter.
         CharacterManagerSave();
     }
@@ -83,7 +83,7 @@ public class CharacterManganer : MonoBehaviour
         }
     }
 
-    private void LoadChacracter() 
+    private void LoadCharacter() 
     {
         // LoadAll order decides which name each controller gets. More than 27 controllers would
         // run past the names list and throw.

@@ -18,7 +18,7 @@ public class EnemyScript : MonoBehaviour {
 	private Collider2D colShurikenIcon;
 	private Animator anim;
 	private Animator animShurikenIcon;
-	private bool col;
+	private bool colGround;
 	[SerializeField]
 	private bool isMove;
 	[SerializeField]
@@ -85,10 +85,10 @@ public class EnemyScript : MonoBehaviour {
 	/// switches to Idle.
 	/// </summary>
 	void Direction () {
-		col = Physics2D.Linecast (this.transform.position, new Vector2 (this.transform.position.x + 0.5f * this.transform.localScale.x,
+		colGround = Physics2D.Linecast (this.transform.position, new Vector2 (this.transform.position.x + 0.5f * this.transform.localScale.x,
 			this.transform.position.y - 1f), 1 << LayerMask.NameToLayer ("Ground"));
 		if (isMove) {
-			if (col) {
+			if (colGround) {
 				// Enemies move along +scale.x, the opposite sign of the boss.
 				myBody.velocity = new Vector2 (speed * this.transform.localScale.x, myBody.velocity.y);
 			} else {

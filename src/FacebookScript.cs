@@ -107,9 +107,9 @@ public class FacebookScript : MonoBehaviour {
 		if (!PlayerPrefs.HasKey (characterCodeCheck)) {
 			PlayerPrefs.SetString (characterCodeCheck, characterCodeCheck);
 		}
-		string characterNumNohave = CharacterManganer.instance.GetCharacterForShow (indexCharacter).nameCharacter;
-		if (!PlayerPrefs.HasKey (characterNumNohave)) {
-			PlayerPrefs.SetInt (characterNumNohave, 0);
+		string nameCharacter = CharacterManganer.instance.GetCharacterForShow (indexCharacter).nameCharacter;
+		if (!PlayerPrefs.HasKey (nameCharacter)) {
+			PlayerPrefs.SetInt (nameCharacter, 0);
 		}
 		PlayerPrefs.Save ();
 		// Scene 0 is reloaded so the newly granted character is picked up.

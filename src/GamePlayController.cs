@@ -135,12 +135,12 @@ public class GamePlayController : MonoBehaviour
     void LoadMap()
     {
         int location = -1;
-        float location2 = -4.25f;
+        float locationY = -4.25f;
         foreach (GameObject unused in groundPrefabs)
         {
             location = -location;
-            tranformsGround.Add(new Vector3(Random.Range(1.5f, 2.3f) * location, location2));
-            location2 += Random.Range(0.8f, 2f);
+            tranformsGround.Add(new Vector3(Random.Range(1.5f, 2.3f) * location, locationY));
+            locationY += Random.Range(0.8f, 2f);
         }
         foreach (Vector3 posGround in tranformsGround)
         {
@@ -686,9 +686,9 @@ public class GamePlayController : MonoBehaviour
         Vector3 posBoss = bossActive.transform.position;
         for (int i = 0; i < 5; i++)
         {
-            Vector2 posRamdom = new Vector2(Random.Range(200, 350) * -posBoss.x, Random.Range(100, 200));
+            Vector2 forceRandom = new Vector2(Random.Range(200, 350) * -posBoss.x, Random.Range(100, 200));
             Rigidbody2D coinRigi = Instantiate(coin, bossActive.transform.position, Quaternion.identity);
-            coinRigi.AddForce(posRamdom);
+            coinRigi.AddForce(forceRandom);
         }
         Score = score;
         CountHeadShot = countHeadShot;

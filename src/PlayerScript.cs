@@ -135,7 +135,7 @@ public class PlayerScript : MonoBehaviour
         {
             if (isShotShuriken)
             {
-                // Cleared at once so a second press is ignored until CancerMoveMent sets it again
+                // Cleared at once so a second press is ignored until CancelMovement sets it again
                 // after landing.
                 isShotShuriken = false;
                 if (shurikenIcon == null)
@@ -329,7 +329,7 @@ public class PlayerScript : MonoBehaviour
         StopCoroutine(ContinuePlay());
         yield return new WaitForSeconds(0.5f);
         Instantiate(smoke, transform.position, Quaternion.identity);
-        StartCoroutine(CancerMoveMent());
+        StartCoroutine(CancelMovement());
         // Lifts the player one unit above the platform point so it lands on top rather than
         // inside.
         transformGround.y = transformGround.y + 1;
@@ -344,7 +344,7 @@ public class PlayerScript : MonoBehaviour
             bossScript = GamePlayController.instance.bossActive.GetComponent<BossScript>();
         }
     }
-    IEnumerator CancerMoveMent()
+    IEnumerator CancelMovement()
     {
         yield return new WaitForSeconds(0.5f);
         Vector3 vector3 = gameObject.transform.localScale;
@@ -379,7 +379,7 @@ public class PlayerScript : MonoBehaviour
         anim[0].Play("Ninpu");
         // Restores the layer that PlayerDied switched to Default.
         gameObject.layer = LayerMask.NameToLayer("Player");
-        StartCoroutine(CancerMoveMent());
+        StartCoroutine(CancelMovement());
         transformGround.y = transformGround.y + 1;
         gameObject.transform.position = transformGround;
         Instantiate(smoke, transform.position, Quaternion.identity);

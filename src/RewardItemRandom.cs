@@ -214,7 +214,7 @@ public class RewardItemRandom : MonoBehaviour
     void RewardCharacter()
     {
         // Saved as page/slot with nine per page, so index 20 becomes page 2, slot 2.
-        int indexScore = indexCharacter / 9;
+        int indexShop = indexCharacter / 9;
         int index = indexCharacter % 9;
         animPanelItemActive.gameObject.transform.GetChild(1).GetComponent<Animator>().SetTrigger("Ninpu");
         CharacterManganer.instance.SetIndexCharacterForUse(indexCharacter);
@@ -222,10 +222,10 @@ public class RewardItemRandom : MonoBehaviour
         PlayerScript.instance.SelectCharacter();
         PlayerPrefs.SetInt("panelIndexCharacter", index);
 
-        string characterScore = "Character:" + indexScore + "/" + index;
-        if (!PlayerPrefs.HasKey(characterScore))
+        string characterKey = "Character:" + indexShop + "/" + index;
+        if (!PlayerPrefs.HasKey(characterKey))
         {
-            PlayerPrefs.SetString(characterScore, characterScore);
+            PlayerPrefs.SetString(characterKey, characterKey);
         }
         string nameCharacter = CharacterManganer.instance.GetCharacterForShow(indexCharacter).nameCharacter;
         if (!PlayerPrefs.HasKey(nameCharacter))
@@ -242,10 +242,10 @@ public class RewardItemRandom : MonoBehaviour
         {
             // Same page/slot key as characters; the loop keeps drawing until it finds a weapon not
             // yet owned.
-            int indexScore = indexWeapon / 9;
+            int indexShop = indexWeapon / 9;
             int index = indexWeapon % 9;
-            string wpScore = "Weapon:" + indexScore + "/" + index;
-            if (!PlayerPrefs.HasKey(wpScore))
+            string weaponKey = "Weapon:" + indexShop + "/" + index;
+            if (!PlayerPrefs.HasKey(weaponKey))
             {
                 break;
             }
@@ -255,14 +255,14 @@ public class RewardItemRandom : MonoBehaviour
                 break;
             }
         }
-        Sprite icondWeapon = WeaponManager.instance.GetIconByIndex(indexWeapon);
-        parent.GetChild(0).GetComponent<SpriteRenderer>().sprite = icondWeapon;
+        Sprite iconWeapon = WeaponManager.instance.GetIconByIndex(indexWeapon);
+        parent.GetChild(0).GetComponent<SpriteRenderer>().sprite = iconWeapon;
     }
     #endregion
     #region Reward weapon
     void RewardWeapon()
     {
-        int indexScore = indexWeapon / 9;
+        int indexShop = indexWeapon / 9;
         int index = indexWeapon % 9;
         GameObject effect = WeaponManager.instance.GetEffect(indexWeapon);
         if(effect != null)
@@ -275,10 +275,10 @@ public class RewardItemRandom : MonoBehaviour
         PlayerScript.instance.SelectWeapon();
         PlayerPrefs.SetInt("panelIndexWepon", index);
 
-        string weaponScore = "Weapon:" + indexScore + "/" + index;
-        if(!PlayerPrefs.HasKey(weaponScore))
+        string weaponKey = "Weapon:" + indexShop + "/" + index;
+        if(!PlayerPrefs.HasKey(weaponKey))
         {
-            PlayerPrefs.SetString(weaponScore, weaponScore);
+            PlayerPrefs.SetString(weaponKey, weaponKey);
         }
         string nameWeapon = WeaponManager.instance.GetDataWeaponByIndex(indexWeapon).nameShuriken;
         if (!PlayerPrefs.HasKey(nameWeapon))

@@ -199,10 +199,10 @@ public class ShopWeapon : MonoBehaviour
 
     IEnumerator PanelIndexWeaponBefore()
     {
-        int getKey = PlayerPrefs.GetInt("indexWeapon");
+        int indexWeapon = PlayerPrefs.GetInt("indexWeapon");
         // The saved weapon is only marked if it falls on this page. If it does, the saved panel
         // index is taken as a position in this page's panelItems.
-        if (getKey >= fromIndex - 1 && getKey < toIndex - 1 )
+        if (indexWeapon >= fromIndex - 1 && indexWeapon < toIndex - 1 )
         {
             int indexInfo = PlayerPrefs.GetInt("panelIndexWepon");
             yield return new WaitForEndOfFrame();

@@ -26,7 +26,7 @@ public class SoundManager : MonoBehaviour
     }
     void Awake()
     {
-        MakeSigleInstance();
+        MakeSingleInstance();
         audioSource = GetComponents<AudioSource>();
     }
 
@@ -35,7 +35,7 @@ public class SoundManager : MonoBehaviour
         CheckSound();
     }
 
-    void MakeSigleInstance()
+    void MakeSingleInstance()
     {
         if (instance == null)
         {

@@ -54,7 +54,7 @@ public class WeaponManager : MonoBehaviour
         iconWeapons = Resources.LoadAll<Sprite>("Weapon");
         // Must run before anything reads the defaults it writes; it only writes once, guarded by
         // the WeaponManagerSave key.
-        WeponManagerSave();
+        WeaponManagerSave();
         LoadDataShuriken();
     }
     private void Start()
@@ -64,7 +64,7 @@ public class WeaponManager : MonoBehaviour
         LoadEffect();
         indexWeapon = PlayerPrefs.GetInt("indexWeapon");
     }
-    private void WeponManagerSave()
+    private void WeaponManagerSave()
     {
         if (!PlayerPrefs.HasKey("WeaponManagerSave"))
         {
