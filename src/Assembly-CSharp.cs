@@ -375,17 +375,17 @@ public class ShopCharacter : MonoBehaviour
 
 	private int CountCharacterUnlockedInShop()
 	{
-		int index = 0;
+		int countCharacterUnlock = 0;
 		for (int i = fromIndex - 1; i < toIndex -1; i++)
 		{
 			Ninja ninja = CharacterManganer.instance.GetCharacterForShow(i);
 			string name = ninja.nameCharacter;
 			if (PlayerPrefs.HasKey(name))
 			{
-				index++;
+				countCharacterUnlock++;
 			}
 		}
-		return index;
+		return countCharacterUnlock;
 	}
 
 	private void ShowCharacter()
